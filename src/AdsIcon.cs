@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tap passes gamecode on to the open AdsScreen's parental check.
+/// </summary>
+public class AdsIcon : MonoBehaviour {
+	public Image image;
+	public Text text;
+	
+	public string gamecode;
+
+	void Start() {
+		Button button = GetComponent<Button>();
+		
+		button.onClick.AddListener(() => {
+			AdsScreen.instance.gameClick(gamecode);
+		});
+	}
+}

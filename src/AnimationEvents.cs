@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimationEvents : MonoBehaviour {
+
+	void finishShowAnimation() {
+		Util.currentController.SendMessage("finishShowAnimation");
+	}
+}

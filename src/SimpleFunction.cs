@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback type with no arguments and no result.
+/// </summary>
+public delegate void SimpleFunction();
