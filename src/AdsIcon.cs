@@ -12,7 +12,7 @@ public class AdsIcon : MonoBehaviour {
 	public string gamecode;
 
 	void Start() {
-		Button button = GetComponent<Button>();
+		UnityEngine.UI.Button button = GetComponent<UnityEngine.UI.Button>();
 		
 		button.onClick.AddListener(() => {
 			AdsScreen.instance.gameClick(gamecode);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 public class AirBallonGame4 : MonoBehaviour
 {
-		private VehicleController vehicleController;
 		private Camera cameraBallon;
 		private Vector3 cameraPos;
 

@@ -17,8 +17,8 @@ public class FlurryParameters
 
 	public void inicialize(){
 		// Depends on GeneralProperties.instance already being set, so it must only run from
-		// GeneralProperties.Awake after the instance is assigned; none falls back to the general
+		// GeneralProperties.Awake after the instance is assigned; defaultPlatform falls back to the general
 		// platform name.
-		platformName = flurryPlatformEvent == FlurryPlatform.none ? GeneralProperties.instance.platform.ToString() : flurryPlatformEvent.ToString();
+		platformName = flurryPlatformEvent == FlurryPlatform.defaultPlatform ? GeneralProperties.instance.platform.ToString() : flurryPlatformEvent.ToString();
 	}
 }

@@ -128,7 +128,7 @@ public class Game2Voices : MonoBehaviour
 	public void incorrectObject()
 	{
 		// Chooses the first clip by gender, then plays 35 and 36 in turn.
-		AudioClip clip = UtilSound.PlayVoice(gender == EGender.masculine? "79": "80", 6);
+		AudioClip clip = UtilSound.PlayVoice(gender == EGender.boy? "79": "80", 6);
 		StartCoroutine(Common.functionWithDelay(incorrectObject2, clip.length));
 	}
 

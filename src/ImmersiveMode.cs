@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Eppy;
 
 public class ImmersiveMode : MonoBehaviour
 {

@@ -14,5 +14,9 @@ public enum SoundPriority
 	eSomewhatHighPriority		= 350, // Random voice that automatically plays sometimes (ie. character chatter voice)
 	eHighPriority				= 400, // Universal collision sounds
 	eVeryHighPriority			= 450, // In-game indicator sounds that actively attempt to get you to focus on everything that is going on and where.
-	eReduceVolume				= 1000 // Volume data, nothing relate about priority.
+	eReduceVolume				= 1000, // Volume data, nothing relate about priority.
+	LOW							= eLowPriority,
+	NORMAL						= eAveragePriority,
+	PRIORITY_VOICE				= eSomewhatHighPriority,
+	eBlockOtherAudio			= eVeryHighPriority
 }

@@ -86,6 +86,8 @@ public class Util
 
 
 	public static void changeAllShaderType(GameObject gameObject, Shader shader) {
+		foreach (Renderer r in gameObject.GetComponentsInChildren<Renderer>())
+			r.material.shader = shader;
 	}
 
 	public static void playAutodestroySound(AudioClip clip, float volume=1.0f) {
@@ -105,7 +107,7 @@ public class Util
 		autoDestroy.time = clip.length;
 	}
 
-	public static AudioClip PlayGenderVoice(EGender gender, string maleCode, string femaleCode, int priority) {
+	public static AudioClip PlayGenderVoice(EGender gender, string maleCode, string femaleCode, int priority = 0) {
 		// Any value other than girl uses the male code.
 		if(gender == EGender.girl) {
 			return UtilSound.PlayVoice(femaleCode, priority);

@@ -51,7 +51,8 @@ public enum EPlatform{
 	none,
 	googlePlay,
 	amazon,
-	apple
+	apple,
+	web
 }
 
 /// <summary>

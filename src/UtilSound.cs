@@ -162,7 +162,7 @@ public class UtilSound : MonoBehaviour {
 
 
 
-	public static AudioClip PlayVoice(string voiceCode,int priority){
+	public static AudioClip PlayVoice(string voiceCode,int priority = 0){
 		if(voiceCode == null){
 			Debug.LogWarning("Voice code is null");
 			return null;

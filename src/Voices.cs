@@ -19,6 +19,10 @@ public class Voices : MonoBehaviour
 
 	public static string lang;
 
+	public const string P18 = "18", P19 = "19", P20 = "20", P21 = "21", P22 = "22";
+	public const string P30 = "30", P31 = "31", P32 = "32", P33 = "33", P34 = "34";
+	public const string P64 = "64", P65 = "65", P66 = "66", P67 = "67", P68 = "68";
+
 	public bool startPopUp = true;
 
 	public bool portuguese = true;
