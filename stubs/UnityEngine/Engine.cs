@@ -13,6 +13,7 @@ namespace UnityEngine {
 		public static List<Exception> exceptions = new List<Exception>();
 		public static bool echo = true;
 		internal static int frameCount;
+		internal static bool building;
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<PendingDestroy> destroyQueue = new List<PendingDestroy>();
 		internal static string pendingLevel;
@@ -67,6 +68,23 @@ namespace UnityEngine {
 			return go;
 		}
 
+		/// Builds objects as a scene holds them: their fields are set before any Awake, which runs once the build returns.
+		public static void Build(Action build) {
+			bool outer = building;
+			int from = GameObject.everything.Count;
+			building = true;
+			try {
+				build();
+			}
+			finally {
+				building = outer;
+			}
+			if (!outer)
+				foreach (GameObject g in GameObject.everything.Skip(from).ToList())
+					if (g.live)
+						g.Wake();
+		}
+
 		public static void LoadLevel(string name) {
 			foreach (GameObject g in GameObject.everything.Where(g => !g.destroyed && g.transform.parent == null && !g.persistent && !g.isPrefab).ToList())
 				DestroyTree(g);
@@ -75,7 +93,7 @@ namespace UnityEngine {
 			Print("[scene] " + name);
 			Level level;
 			if (levels.TryGetValue(name, out level) && level.build != null)
-				level.build();
+				Build(level.build);
 		}
 
 		// ---- the device ----
@@ -235,7 +253,7 @@ namespace UnityEngine {
 
 		internal static GameObject Clone(GameObject original) {
 			Dictionary<object, object> map = new Dictionary<object, object>();
-			List<Component> copies = new List<Component>();
+			List<Component> originals = new List<Component>(), copies = new List<Component>();
 			foreach (GameObject g in original.tree) {
 				GameObject copy = new GameObject(g.name) { tag = g.tag, layer = g.layer, activeSelfValue = g.activeSelfValue };
 				copy.components.Clear();
@@ -245,13 +263,12 @@ namespace UnityEngine {
 					nc.gameObject = copy;
 					copy.components.Add(nc);
 					map[c] = nc;
+					originals.Add(c);
 					copies.Add(nc);
 				}
 			}
-			foreach (Component nc in copies) {
-				Component c = (Component)map.First(p => p.Value == nc).Key;
-				CopyFields(c, nc, map);
-			}
+			for (int i = 0; i < copies.Count; i++)
+				CopyFields(originals[i], copies[i], map);
 			GameObject root = (GameObject)map[original];
 			root.transform.SetParent(null, false);
 			root.name = original.name + "(Clone)";
@@ -347,6 +364,7 @@ namespace UnityEngine {
 			output.Clear();
 			exceptions.Clear();
 			pendingLevel = null;
+			building = false;
 			frameCount = 0;
 			Time.time = Time.deltaTime = 0;
 			Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;

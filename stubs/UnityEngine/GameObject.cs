@@ -45,7 +45,7 @@ namespace UnityEngine {
 				return;
 			bool was = live;
 			activeSelfValue = value;
-			if (live && !was)
+			if (live && !was && !Engine.building)
 				foreach (GameObject g in tree.Where(g => g.live))
 					g.Wake();
 			else if (was && !live)
@@ -77,7 +77,7 @@ namespace UnityEngine {
 			c.gameObject = this;
 			Engine.FillSerializedDefaults(c);
 			components.Add(c);
-			if (live)
+			if (live && !Engine.building)
 				c.Activated();
 			return c;
 		}
