@@ -143,8 +143,8 @@ public class TreeHouseData : MonoBehaviour {
 	}
 
 	public static void clearData () {
-		// Loops over group indices 0 to 2 only, deleting those groups' keys.
-		for (int j = 0; j < 3; j++){ //Windows
+		// Loops over the four groups, deleting their keys.
+		for (int j = 0; j < 4; j++){ //Windows
 			string prefCode = dicPrefsCode[(ElementsGroup)j];
 			for (int i = 0; i < 5; i++){ //Elements (0-4)
 				PlayerPrefs.DeleteKey(prefCode + i);
