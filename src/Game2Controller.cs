@@ -126,6 +126,7 @@ public class Game2Controller : MonoBehaviour
 		// 0 is lisa, 1 is billy, 2 is cowy. Only the chosen one stays active.
 		animal = result == 0?lisa:result==1?billy:cowy;
 		Game2Voices.instance.animal = animal.animalName;
+		Game2Voices.instance.gender = animal.animalName == EAnimals.billy? EGender.boy: EGender.girl;
 		
 		lisa.gameObject.SetActive(false);
 		cowy.gameObject.SetActive(false);

@@ -74,10 +74,9 @@ public class UtilSound : MonoBehaviour {
 		if (_soundPlaying == null)
 			return;
 
-		if (_timeNextSound > 0) {
-			_timeNextSound -= Time.deltaTime;
+		_timeNextSound -= Time.deltaTime;
+		if (_timeNextSound > 0)
 			return;
-		}
 
 		++_numCurrentClip;
 		if (_soundPlaying.clips.Length > _numCurrentClip && _soundPlaying.clips[_numCurrentClip]) {
