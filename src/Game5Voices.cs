@@ -79,7 +79,7 @@ public class Game5Voices : MonoBehaviour {
 	}
 	public void introVoice2(){
 		AudioClip clip = UtilSound.PlayVoice( "95", 1 );
-		PlayerPrefs.SetInt("FirstTimeSky", 1);
+		PlayerPrefs.SetInt("FirstTimeSky", 0);
 		StartCoroutine( Common.functionWithDelay(animalVoice , clip.length) );
 	}
 
