@@ -50,11 +50,11 @@ public class Game4Voices : MonoBehaviour {
 					break;
 			case 1:
 					clip = UtilSound.PlayVoice("57", 6);
-					Game4Controller.instance.StartCoroutine(Common.functionWithDelay(PlayVoiceAnimalWrapper,clip.length + 0.001f));
+					Game4Controller.instance.StartCoroutine(Common.functionWithDelay(PlayVoiceAnimalWrapper,clip.length));
 					break;
 			case 2:
 					clip = UtilSound.PlayVoice("84", 6);
-					Game4Controller.instance.StartCoroutine(Common.functionWithDelay(PlayVoiceAnimalWrapper,clip.length + 0.001f));
+					Game4Controller.instance.StartCoroutine(Common.functionWithDelay(PlayVoiceAnimalWrapper,clip.length));
 					break;
 			case 3:
 					clip = UtilSound.PlayVoice("57", 6);
