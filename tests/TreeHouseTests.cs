@@ -8,8 +8,8 @@ public class TreeHouseTests {
 	static SpriteRenderer[] slots;
 	static TreeHouseWindow[] windows;
 
-	/// The TreeHouse level, run until its menu is in and the camera up, loading what the PlayerPrefs set before it hold. A trigger "hole" stands at x 6.
-	static void Build() {
+	/// The TreeHouse level, loading what the PlayerPrefs set before it hold, run some seconds (by 7 the menu is in and the camera up). A trigger "hole" stands at x 6.
+	static void Build(float seconds = 7) {
 		Engine.RegisterLevel("emptyScene", 0, () => Host.Camera());
 		Engine.RegisterLevel("Menu", 1, () => Host.Camera());
 		GameObject prefab = Engine.Prefab("ShakeIt/TreeHouse/element");
@@ -63,7 +63,7 @@ public class TreeHouseTests {
 			hole.size = new Vector2(1, 12);
 			hole.isTrigger = true;
 		});
-		Engine.Run(7);
+		Engine.Run(seconds);
 	}
 
 	static GameObject At(GameObject go, float x, float y) {
@@ -116,13 +116,15 @@ public class TreeHouseTests {
 		Open("OK", "-2&5", "2&6&1.2&90");
 		PlayerPrefs.SetInt("TreeHouseNotification", 1);
 		TreeHouseVoices.SetNewAward(ElementsGroup.instruments);
-		Build();
+		Build(0.1f);
 		Assert.Equal("(-2.0, 5.0, 0.0)", Item(0, 1).transform.position.ToString());
 		Assert.Equal(0.65f, Item(0, 1).transform.localScale.x);
 		Assert.Equal("(2.0, 6.0, 0.0)", Item(0, 2).transform.position.ToString());
 		Assert.Equal(1.2f, Item(0, 2).transform.localScale.x);
 		Assert.Equal(90f, Item(0, 2).transform.eulerAngles.z);
 		Assert.Equal(0, PlayerPrefs.GetInt("TreeHouseNotification"));
+		Assert.Equal(-5f, Camera.main.transform.position.y);
+		Engine.Run(7);
 		Assert.Equal(5f, Camera.main.transform.position.y);
 		Assert.Equal(0f, menu.transform.position.y);
 		Assert.Single(Host.Lines("[audio] en/73"));
