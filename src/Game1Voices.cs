@@ -41,9 +41,8 @@ public class Game1Voices : MonoBehaviour {
             gameSound = new UtilSound.GameSound(new AudioClip[] { clip }, SoundPriority.PRIORITY_VOICE, 1);
         }
         UtilSound.instance.playSound(gameSound);
-        // The callback waits for the whole combined sound, including any prefix, and 0.1 s more, as the
-        // correct voices do: UtilSound lets go of each clip a frame late and refuses the request till then.
-        StartCoroutine(Common.functionWithDelay(callback, gameSound.length + 0.1f));
+        // The callback waits for the whole combined sound, including any prefix.
+        StartCoroutine(Common.functionWithDelay(callback, gameSound.length));
     }
 
     private AudioClip getIntroVoiceClip()

@@ -22,7 +22,6 @@ public class AdsTests {
 
 	/// The boot's objects, then the menu's badge with the AdsScreen prefab (as the Menu level holds them).
 	static AdsDataLoader Menu(EPlatform platform = EPlatform.googlePlay) {
-		PurchaseTests.Serve();
 		Engine.Build(() => Host.Boot(platform));
 		GameObject icon = Ui("icon");
 		AdsIcon adsIcon = icon.AddComponent<AdsIcon>();

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,7 +11,14 @@ using Xunit;
 /// </summary>
 public static class Host {
 
+	static int port;
+
+	/// A clean engine; the web server stand-in serves the game's servers from the first test on, through http_proxy.
 	public static void Start() {
+		if (port == 0) {
+			port = WebServer.LocalWebServer.Start(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/WebServer/www"));
+			Environment.SetEnvironmentVariable("http_proxy", "http://localhost:" + port);
+		}
 		Engine.Reset();
 		Engine.echo = false;
 		Screen.dpi = 160;

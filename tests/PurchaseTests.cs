@@ -8,15 +8,8 @@ using Xunit;
 
 public class PurchaseTests {
 
-	static bool serving;
 
 	/// The web server stand-in, once per test process.
-	internal static void Serve() {
-		if (serving) return;
-		serving = true;
-		int port = WebServer.LocalWebServer.Start(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/WebServer/www"));
-		Environment.SetEnvironmentVariable("http_proxy", "http://localhost:" + port);
-	}
 
 	/// Frames until done (the web answers in real time), at most some seconds.
 	internal static void Until(Func<bool> done) {
@@ -91,7 +84,6 @@ public class PurchaseTests {
 	[Fact]
 	public void APurchaseRaisedByTheTestUnlocksTheMenuWorlds() {
 		Host.Start();
-		Serve();
 		InAppPurchase store = Store(EPlatform.googlePlay);
 		MenuController menu = Menu();
 		Engine.Frame();
@@ -122,7 +114,6 @@ public class PurchaseTests {
 	[Fact]
 	public void UnpaidBuyRestoreAndCloseUnlockNothing() {
 		Host.Start();
-		Serve();
 		InAppPurchase store = Store(EPlatform.googlePlay);
 		Assert.Equal("$1.99", InAppPurchase.productMarketPrice);
 		PadlockInicializer.initPadlock(null, true, null);
@@ -147,7 +138,6 @@ public class PurchaseTests {
 	[Fact]
 	public void AmazonPriceAndPurchaseOfItsOwnSku() {
 		Host.Start();
-		Serve();
 		InAppPurchase store = Store(EPlatform.amazon);
 		PadlockInicializer.initPadlock(null, true, null);
 		PadlockInicializer padlock = Padlock();
@@ -169,7 +159,6 @@ public class PurchaseTests {
 	[Fact]
 	public void ForceNeedBuyBlocksThePurchaseAndTheWebHasNoStore() {
 		Host.Start();
-		Serve();
 		InAppPurchase store = Store(EPlatform.googlePlay);
 		Engine.Build(() => new GameObject("PadlockHack").AddComponent<PadlockHack>().forceNeedBuy = true);
 		PadlockInicializer.initPadlock(null, true, null);

@@ -209,10 +209,9 @@ namespace UnityEngine {
 	public class YieldInstruction { }
 
 	public class WaitForSeconds : YieldInstruction, IWait {
-		float seconds, until = -1;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-		// As in Unity, the wait starts at the end of the frame it was yielded in: at its first check, the next frame.
-		bool IWait.keepWaiting { get { if (until < 0) until = Time.time + seconds; return Time.time < until - 0.0001f; } }
+		float until;
+		public WaitForSeconds(float seconds) { until = Time.time + seconds; }
+		bool IWait.keepWaiting { get { return Time.time < until - 0.0001f; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction, IWait {
