@@ -30,6 +30,7 @@ public class TreeTop : MonoBehaviour
 		_lastAceleration = Input.acceleration;
 
 		addForce(inc);
+		_totalForce += inc.magnitude;
 	}
 
 	private void addForce(Vector2 f)

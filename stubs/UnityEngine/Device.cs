@@ -129,8 +129,8 @@ namespace UnityEngine {
 
 		public static T Load<T>(string path) where T : Object {
 			Object asset;
-			if (assets.TryGetValue(path, out asset))
-				return asset as T;
+			if (assets.TryGetValue(path, out asset) && asset is T)
+				return (T)asset;
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (typeof(T) == typeof(AudioClip))
 				return new AudioClip(path, 1f) as T;
