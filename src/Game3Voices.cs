@@ -161,13 +161,13 @@ public class Game3Voices : MonoBehaviour {
 		case 3:
 			{
 			AudioClip s = UtilSound.PlayVoice("84", PRIORITY_FRUIT_VOICE);
-			StartCoroutine(Common.functionWithDelay (wrongVoice2, s.length + 0.5f));
+			StartCoroutine(Common.functionWithDelay (wrongVoice2, s.length));
 			}
 			break;
 		default:
 			{
 			AudioClip s = gender == EGender.girl ? UtilSound.PlayVoice("79", PRIORITY_FRUIT_VOICE) : UtilSound.PlayVoice("80", PRIORITY_FRUIT_VOICE);
-			StartCoroutine(Common.functionWithDelay (wrongVoice2, s.length + 0.5f));
+			StartCoroutine(Common.functionWithDelay (wrongVoice2, s.length));
 			}
 			break;
 		}
