@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -34,6 +35,8 @@ public static class Program {
 		Console.WriteLine("voice language: " + PlayerPrefs.GetString("VOICE_SELECTED"));
 		Engine.Run(3);
 		Engine.Run(4);
+		Console.WriteLine("intro: logo at " + GameObject.Find("logo").transform.eulerAngles.z.ToString("0.0") + " degrees, "
+			+ GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "ShakeItDropObject(Clone)") + " dropped objects falling");
 		GameObject play = GameObject.Find("Play");
 		Engine.TapWorld(play.transform.position);
 		Engine.Run(3);
