@@ -36,8 +36,4 @@ public static class Common {
 		yield return new WaitForSeconds(delay);
 		function();
 	}
-
-	internal static void ResetState() {
-		generalColor = adsPopupColor = adsIconBackgroundColor = Color.clear;
-	}
 }
