@@ -59,19 +59,10 @@ public class PadlockInicializer : MonoBehaviour {
 		restoreRect = inPanel(0.52f, 0.7f, 0.43f, 0.17f);
 		statusRect = inPanel(0.05f, 0.89f, 0.9f, 0.09f);
 
-		Color overlay = Color.gray;
-		overlay.a = 0.5f;
-		backgroundStyle = new GUIStyle();
-		backgroundStyle.normal.background = UtilTexture.makeTexture(overlay, 1, 1);
-		panelStyle = new GUIStyle();
-		panelStyle.normal.background = UtilTexture.makeTexture(Color.white, 1, 1);
-		textStyle = new GUIStyle();
-		textStyle.font = Lang.boldFont;
-		textStyle.fontSize = (int)(width / 30);
-		buttonStyle = new GUIStyle();
-		buttonStyle.font = Lang.boldFont;
-		buttonStyle.fontSize = (int)(width / 25);
-		buttonStyle.normal.background = UtilTexture.makeTexture(Color.gray, 1, 1);
+		backgroundStyle = ParentalControl.plainStyle(new Color(0.5f, 0.5f, 0.5f, 0.5f), 0);
+		panelStyle = ParentalControl.plainStyle(Color.white, 0);
+		textStyle = ParentalControl.plainStyle(Color.clear, (int)(width / 30));
+		buttonStyle = ParentalControl.plainStyle(Color.gray, (int)(width / 25));
 
 		text = Lang.getText("padlockText");
 	}

@@ -67,19 +67,19 @@ public class ParentalControl : MonoBehaviour {
 			answerRects[i] = new Rect(panelRect.x + width * 0.05f + i * answerWidth + answerWidth * 0.05f, panelRect.y + height * 0.5f, answerWidth * 0.9f, height * 0.35f);
 		}
 
-		Color overlay = Color.gray;
-		overlay.a = 0.5f;
-		backgroundStyle = new GUIStyle();
-		backgroundStyle.normal.background = UtilTexture.makeTexture(overlay, 1, 1);
-		panelStyle = new GUIStyle();
-		panelStyle.normal.background = UtilTexture.makeTexture(Color.white, 1, 1);
-		textStyle = new GUIStyle();
-		textStyle.font = Lang.boldFont;
-		textStyle.fontSize = (int)(width / 25);
-		buttonStyle = new GUIStyle();
-		buttonStyle.font = Lang.boldFont;
-		buttonStyle.fontSize = (int)(width / 20);
-		buttonStyle.normal.background = UtilTexture.makeTexture(Color.gray, 1, 1);
+		backgroundStyle = plainStyle(new Color(0.5f, 0.5f, 0.5f, 0.5f), 0);
+		panelStyle = plainStyle(Color.white, 0);
+		textStyle = plainStyle(Color.clear, (int)(width / 25));
+		buttonStyle = plainStyle(Color.gray, (int)(width / 20));
+	}
+
+	/// A style of one plain colour with the bold font; the padlock's popup uses it too.
+	public static GUIStyle plainStyle(Color color, int fontSize) {
+		GUIStyle style = new GUIStyle();
+		style.normal.background = UtilTexture.makeTexture(color, 1, 1);
+		style.font = Lang.boldFont;
+		style.fontSize = fontSize;
+		return style;
 	}
 
 	void OnGUI() {
