@@ -199,10 +199,10 @@ namespace UnityEngine {
 					list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name && m.GetParameters().Length <= 1));
 				methods[key] = found = list.ToArray();
 			}
-			MethodInfo method = found.FirstOrDefault(m => m.GetParameters().Length == 1 && (arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
-				?? found.FirstOrDefault(m => m.GetParameters().Length == 0);
-			if (method == null || (arg == null && method.GetParameters().Length == 1 && found.Any(m => m.GetParameters().Length == 0)))
-				method = found.FirstOrDefault(m => m.GetParameters().Length == 0) ?? method;
+			MethodInfo none = found.FirstOrDefault(m => m.GetParameters().Length == 0);
+			MethodInfo one = found.FirstOrDefault(m => m.GetParameters().Length == 1 && (arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
+			// Without an argument the method that takes none is preferred; with one, the method that takes it.
+			MethodInfo method = arg == null ? none ?? one : one ?? none;
 			if (method == null)
 				return false;
 			Guard(() => {
