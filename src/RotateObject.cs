@@ -13,7 +13,7 @@ public class RotateObject : MonoBehaviour {
 	/// Works on the cached angles, so only z changes from the starting rotation.
 	/// </summary>
 	void Update () {
-		rotation.z += Time.time * rotationVelocity;
+		rotation.z += Time.deltaTime * rotationVelocity;
 		transform.localEulerAngles = rotation;
 	}
 }

@@ -152,6 +152,20 @@ public class SceneryTests {
 	}
 
 	[Fact]
+	public void APropellerTurnsAsMuchInASecondLateInPlayAsEarly() {
+		Host.Start();
+		RotateObject propeller = null;
+		Engine.Build(() => propeller = On<RotateObject>("propeller"));
+		typeof(RotateObject).GetField("rotationVelocity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(propeller, 30f);
+		Engine.Run(1);
+		Assert.Equal(30f, propeller.transform.localEulerAngles.z, 2);
+		Engine.Run(44);
+		float late = propeller.transform.localEulerAngles.z;
+		Engine.Run(1);
+		Assert.Equal(30f, propeller.transform.localEulerAngles.z - late, 2);
+	}
+
+	[Fact]
 	public void IdleTablesWrapAtTheirSize() {
 		Host.Start();
 		StandByAnimations menu = null;
