@@ -15,8 +15,9 @@ public enum SoundPriority
 	eHighPriority				= 400, // Universal collision sounds
 	eVeryHighPriority			= 450, // In-game indicator sounds that actively attempt to get you to focus on everything that is going on and where.
 	eReduceVolume				= 1000, // Volume data, nothing relate about priority.
-	LOW							= eLowPriority,
-	NORMAL						= eAveragePriority,
-	PRIORITY_VOICE				= eSomewhatHighPriority,
-	eBlockOtherAudio			= eVeryHighPriority
+	// The ranks of the game's voices, on UtilSound.PlayVoice's 0-9 scale.
+	LOW							= 1,
+	NORMAL						= 5,
+	PRIORITY_VOICE				= 7,
+	eBlockOtherAudio			= 6
 }

@@ -174,6 +174,18 @@ public class Game1Tests {
 	}
 
 	[Fact]
+	public void ATapDuringTheIntroVoiceIsFollowedByTheRequestOnce() {
+		Game1Controller game = Level(6);
+		while (!Said().Any(v => v == "7" || v == "8" || v == "9"))
+			Engine.Frame();
+		Engine.Run(0.4f);
+		Engine.Tap(new Vector2(5, 5));
+		Engine.Run(5);
+		Assert.Single(Said(), Request(game));
+		Assert.Equal(Request(game), Said().Last());
+	}
+
+	[Fact]
 	public void TheWrongSideDodgesAndCyclesTheNoVoices() {
 		Game1Controller game = Started(3);
 		Engine.Run(4.5f);

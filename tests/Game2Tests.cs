@@ -152,6 +152,18 @@ public class Game2Tests {
 	}
 
 	[Fact]
+	public void ATapDuringTheIntroIsFollowedByTheAnimalThenTheToyOnce() {
+		Level(2);
+		while (!Host.Saw("[audio] en/39"))
+			Engine.Frame();
+		Engine.Run(0.5f);
+		int mark = Engine.output.Count;
+		Engine.Tap(new Vector2(5, 5));
+		string animal = "27,29,28".Split(',')[(int)c.animal.animalName], toy = "31,30,34,32,33".Split(',')[(int)c.toyCorrect.type];
+		Assert.Equal(new[] { animal, toy }, Voices(mark, 4).Where(v => v != "26"));
+	}
+
+	[Fact]
 	public void PlatformOpensOnlyOnceTheCameraIsOnTop() {
 		Level(1);
 		Engine.Run(7.5f); // the camera is climbing, the platforms in sight
