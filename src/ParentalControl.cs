@@ -35,6 +35,10 @@ public class ParentalControl : MonoBehaviour {
 		control.correctMessage = correctMessage;
 		control.incorrectMessage = incorrectMessage;
 		control.init(showAnimals);
+		// Scene buttons stay off while the check is shown, so no answer reaches a world under it.
+		if (MultiTouchButtonController.instance) {
+			MultiTouchButtonController.instance.enabled = false;
+		}
 	}
 
 	private void init(bool showAnimals) {
@@ -97,6 +101,9 @@ public class ParentalControl : MonoBehaviour {
 	}
 
 	private void answer(bool right) {
+		if (MultiTouchButtonController.instance) {
+			MultiTouchButtonController.instance.enabled = true;
+		}
 		listener.SendMessage(right ? correctMessage : incorrectMessage);
 		Destroy(gameObject);
 	}

@@ -20,9 +20,14 @@ public class AdsTests {
 		return Ui(name, parent).AddComponent<T>();
 	}
 
-	/// The boot's objects, then the menu's badge with the AdsScreen prefab (as the Menu level holds them).
+	/// The boot's objects, then the menu's badge.
 	static AdsDataLoader Menu(EPlatform platform = EPlatform.googlePlay) {
 		Engine.Build(() => Host.Boot(platform));
+		return Badge();
+	}
+
+	/// The menu's badge with the AdsScreen prefab (as the Menu level holds them).
+	static AdsDataLoader Badge() {
 		GameObject icon = Ui("icon");
 		AdsIcon adsIcon = icon.AddComponent<AdsIcon>();
 		adsIcon.image = Add<Image>(icon, "image");
@@ -80,11 +85,14 @@ public class AdsTests {
 		return AdsScreen.instance;
 	}
 
-	/// Answers the parental check: the right answer or a wrong one.
-	static void Answer(bool right) {
+	/// Answers the parental check: the right answer or a wrong one, over a world of the menu where one is given.
+	static void Answer(bool right, GameObject world = null) {
 		ParentalControl check = GameObject.Find("ParentalControl").GetComponent<ParentalControl>();
 		Rect r = check.answerRects[(check.rightAnswer + (right ? 0 : 1)) % 4];
-		Engine.Tap(new Vector2(r.x + r.width / 2, Screen.height - r.y - r.height / 2));
+		Vector2 at = new Vector2(r.x + r.width / 2, Screen.height - r.y - r.height / 2);
+		if (world)
+			world.transform.position = (Vector2)Camera.main.ScreenToWorldPoint(at);
+		Engine.Tap(at);
 	}
 
 	static string Click(AdsScreen screen, string codename, string answer) {
@@ -183,6 +191,22 @@ public class AdsTests {
 		screen.closeButton();
 		Engine.Run(1);
 		Assert.Null(AdsScreen.instance);
+	}
+
+	[Fact]
+	public void AnAnswerOverAWorldStartsNoLevelAndOpensNoPadlock() {
+		MenuTests.Boot(false);
+		MenuController menu = MenuTests.Enter();
+		AdsScreen screen = Open(Badge());
+		screen.featuredGameClick();
+		Answer(false, menu.levels[0]);
+		screen.featuredGameClick();
+		Answer(true, menu.levels[1]);
+		Engine.Run(2);
+		Assert.Single(Host.Lines("[url]"));
+		Assert.Single(Host.Lines("[scene] "));
+		Assert.Null(GameObject.Find("Padlock"));
+		Assert.True(MultiTouchButtonController.instance.enabled);
 	}
 
 	[Fact]

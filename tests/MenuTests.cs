@@ -8,7 +8,7 @@ public class MenuTests {
 	static Shader block = Shader.Find("Block"), normal = Shader.Find("Normal");
 
 	/// The boot with InAppPurchase on googlePlay and the plane prefabs (bought when the test raises the purchase).
-	static void Boot(bool bought) {
+	internal static void Boot(bool bought) {
 		Host.Start();
 		Engine.RegisterLevel("Menu", 3, Menu);
 		foreach (string level in "emptyScene Intro TreeHouse Game1 Game2 Game3 Game4 Game5".Split())
@@ -28,7 +28,7 @@ public class MenuTests {
 			Purchase();
 	}
 
-	static MenuController Enter() {
+	internal static MenuController Enter() {
 		Engine.LoadLevel("Menu");
 		return MenuController.instance;
 	}

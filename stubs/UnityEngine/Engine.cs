@@ -62,9 +62,10 @@ namespace UnityEngine {
 
 		/// A UI object, whose Transform is a RectTransform.
 		public static GameObject RectObject(string name, GameObject parent = null) {
-			GameObject go = parent == null ? new GameObject(name) : Child(parent, name);
-			RectTransform rect = new RectTransform { gameObject = go, awoken = true };
-			go.components[0] = rect;
+			GameObject go = new GameObject(name);
+			go.components[0] = new RectTransform { gameObject = go, awoken = true };
+			if (parent != null)
+				go.transform.SetParent(parent.transform, false);
 			return go;
 		}
 
