@@ -15,7 +15,24 @@ public static class Program {
 		Screen.height = 768;
 		Screen.dpi = 160;
 		PlayerPrefs.DeleteAll();
+		RegisterLevels();
 
+		Engine.LoadLevel("Logo");
+		Engine.Run(2);
+		// The voice popup of the first run waits over the intro: the player taps the Spanish flag (on a 1024x768, 160 dpi screen).
+		Engine.Tap(new Vector2(457, 341));
+		Console.WriteLine("voice language: " + PlayerPrefs.GetString("VOICE_SELECTED"));
+		Engine.Run(4);
+		Console.WriteLine("intro: logo at " + GameObject.Find("logo").transform.eulerAngles.z.ToString("0.0") + " degrees, "
+			+ GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "ShakeItDropObject(Clone)") + " dropped objects falling");
+		GameObject play = GameObject.Find("Play");
+		Engine.TapWorld(play.transform.position);
+		Engine.Run(3);
+		return Application.loadedLevelName == "Menu" && Engine.exceptions.Count == 0 ? 0 : 1;
+	}
+
+	/// The levels of the build and the prefabs they load.
+	public static void RegisterLevels() {
 		Engine.RegisterLevel("Logo", 0, BuildLogo);
 		Engine.RegisterLevel("Intro", 1, BuildIntro);
 		Engine.RegisterLevel("emptyScene", 2, () => NewCamera());
@@ -27,20 +44,6 @@ public static class Program {
 		drop.AddComponent<SpriteRenderer>();
 		drop.AddComponent<Rigidbody2D>();
 		drop.AddComponent<DestroyAfterTime>().time = 4;
-
-		Engine.LoadLevel("Logo");
-		Engine.Run(0.5f);
-		// The voice popup of the first run: the player taps the Spanish flag (on a 1024x768, 160 dpi screen).
-		Engine.Tap(new Vector2(457, 341));
-		Console.WriteLine("voice language: " + PlayerPrefs.GetString("VOICE_SELECTED"));
-		Engine.Run(3);
-		Engine.Run(4);
-		Console.WriteLine("intro: logo at " + GameObject.Find("logo").transform.eulerAngles.z.ToString("0.0") + " degrees, "
-			+ GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "ShakeItDropObject(Clone)") + " dropped objects falling");
-		GameObject play = GameObject.Find("Play");
-		Engine.TapWorld(play.transform.position);
-		Engine.Run(3);
-		return Application.loadedLevelName == "Menu" && Engine.exceptions.Count == 0 ? 0 : 1;
 	}
 
 	static GameObject NewCamera() {
@@ -57,10 +60,6 @@ public static class Program {
 		properties.platform = EPlatform.googlePlay;
 		properties.codeName = "si";
 		properties.flurryParameters.androidKey = "EXAMPLE-KEY";
-		new GameObject("Voices").AddComponent<Voices>();
-		GameObject music = new GameObject("Music");
-		music.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/menu");
-		music.AddComponent<Music>();
 		GameObject sound = new GameObject("UtilSound");
 		sound.AddComponent<AudioSource>();
 		Engine.Child(sound, "second").AddComponent<AudioSource>();
@@ -77,6 +76,12 @@ public static class Program {
 	static void BuildIntro() {
 		NewCamera();
 		new GameObject("MultiTouchButtonController").AddComponent<MultiTouchButtonController>();
+		// Kept across levels; here, IntroController.Awake reads the music switch before Music.Start plays.
+		new GameObject("Voices").AddComponent<Voices>();
+		GameObject music = new GameObject("Music");
+		music.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/menu");
+		music.audio.loop = true;
+		music.AddComponent<Music>();
 		new GameObject("ShakeItElements").AddComponent<ShakeItElements>();
 		GameObject logo = new GameObject("logo");
 		Oscillate oscillate = logo.AddComponent<Oscillate>();

@@ -31,7 +31,7 @@ public static class Host {
 		return camera;
 	}
 
-	/// What the boot level holds, with the voice language already chosen; call inside Engine.Build.
+	/// What the logo and intro levels leave for the later ones, with the voice language already chosen; call inside Engine.Build.
 	public static GeneralProperties Boot(EPlatform platform = EPlatform.googlePlay, string voice = "en") {
 		PlayerPrefs.SetInt("VOICES_FIRST_TIME", 1);
 		PlayerPrefs.SetString("VOICE_SELECTED", voice);

@@ -124,10 +124,17 @@ public class SettingsTests {
 		Engine.Run(1.1f);
 		Assert.False(MusicSource().isPlaying);
 
+		// The next run, from the logo to the menu, as the start plays it.
 		Engine.Restart();
 		Conf.MUSIC_ENABLED = true;
-		Engine.Build(() => new GameObject("Intro").AddComponent<IntroController>());
-		Assert.False(Conf.MUSIC_ENABLED);
+		Program.RegisterLevels();
+		Engine.LoadLevel("Logo");
+		Engine.Run(2);
+		Engine.TapWorld(GameObject.Find("Play").transform.position);
+		Engine.Run(3);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.False(MusicSource().isPlaying);
+		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]

@@ -7,6 +7,8 @@ public class StartTests {
 	public void LogoToMenuStoresTheVoicePickedInThePopup() {
 		Assert.Equal(0, Program.Main());
 		Assert.Equal("es", PlayerPrefs.GetString("VOICE_SELECTED"));
+		// The flag was tapped over the intro, not during the logo.
+		Assert.InRange(Engine.output.IndexOf("[scene] Intro"), 0, Engine.output.IndexOf("[android] com.flurry.android.FlurryAgent.logEvent(VoicePopup, {language=spanish})"));
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Contains("[movie] logo.mp4", Engine.output);
 	}
