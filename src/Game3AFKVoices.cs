@@ -50,6 +50,9 @@ public class Game3AFKVoices : MonoBehaviour {
 
 	public static void stopCounting () {
 		counting = false;
+		// The round ends: a reminder's pending restart is dropped and the next round starts at one.
+		instance.StopAllCoroutines ();
+		instance.currentAFK = StateAFK.one;
 	}
 
 	private static void resetCounter(){
@@ -72,7 +75,7 @@ public class Game3AFKVoices : MonoBehaviour {
 	private void runAFK(){
 		// Counting pauses while the reminder plays and restarts after its length. Restarting also
 		// zeroes the timer and clears interacted.
-		stopCounting ();
+		counting = false;
 		float length = playAFK ();
 		nextAFK ();
 		StartCoroutine (Common.functionWithDelay (startCounting, length));

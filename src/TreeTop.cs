@@ -69,6 +69,7 @@ public class TreeTop : MonoBehaviour
 		{
 			var pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			float inc = (pos - _lastTouchPos).magnitude * 0.1f;
+			_lastTouchPos = pos;
 			// Drag force is capped at 4 per second.
 			if(inc > 4 * Time.deltaTime)
 			{

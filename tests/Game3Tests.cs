@@ -9,7 +9,7 @@ public class Game3Tests {
 	/// The Game3 level as the scene holds it, with its prefabs.
 	static void Level() {
 		Host.Start();
-		Game3AFKVoices.stopCounting(); // a static that outlasts the level
+		Game3AFKVoices.counting = false; // a static that outlasts the level
 		GameObject shake = Engine.Prefab("ShakeTabletEffet");
 		Engine.Child(shake, "backdrop").AddComponent<SpriteRenderer>();
 		shake.AddComponent<ShakeTablet>();
@@ -127,6 +127,16 @@ public class Game3Tests {
 		return null;
 	}
 
+	/// Shakes the tree and feeds the asked fruit until this many are left.
+	static void FeedUntil(int left) {
+		for (int k = 0; game.numFruits > left && k < 50; k++) {
+			Shake();
+			foreach (Fruit f in game.fruits.groundFruits.Where(f => f.type == game.currentFruitType).ToList())
+				if (game.numFruits > left)
+					Feed(f);
+		}
+	}
+
 	static string[] Voices() {
 		return Host.Lines("[audio] en/").Select(l => l.Substring(11)).ToArray();
 	}
@@ -149,11 +159,7 @@ public class Game3Tests {
 				Engine.Run(11);
 				Ready();
 			}
-			for (int k = 0; game.numFruits > 0 && k < 50; k++) {
-				Shake();
-				foreach (Fruit f in game.fruits.groundFruits.Where(f => f.type == game.currentFruitType).ToList())
-					Feed(f);
-			}
+			FeedUntil(0);
 			Assert.Equal(round + 1, game.currentRound);
 		}
 		Assert.True(game.animal.GetComponentInChildren<Animator>().GetBool("burp"));
@@ -166,6 +172,25 @@ public class Game3Tests {
 		Engine.Run(3); // 8 s after the reward
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void NoReminderBetweenRoundsWhenTheLastFruitGoesInDuringOne() {
+		Play(3);
+		// The fruit shaken down by tilting the tablet, which is no touch: the reminders stay in their first cycle.
+		for (int i = 0; game.fruits.groundFruits.Count(f => f.type == game.currentFruitType) < 4 && i < 300; i++) {
+			Input.acceleration = new Vector3(i % 2 == 0 ? 0.5f : -0.5f, 0, 0);
+			Engine.Frame();
+		}
+		Input.acceleration = Vector3.zero;
+		while (!Voices().Contains("69"))
+			Engine.Frame();
+		foreach (Fruit f in game.fruits.groundFruits.Where(f => f.type == game.currentFruitType).ToList())
+			Feed(f);
+		Assert.Equal(1, game.currentRound);
+		int said = Voices().Length;
+		Engine.Run(6);
+		Assert.Empty(Voices().Skip(said));
 	}
 
 	[Fact]
@@ -200,6 +225,14 @@ public class Game3Tests {
 			Shake(); // the force passes 2, but no fruit has appeared yet
 		Assert.Empty(game.fruits.groundFruits);
 		Ready();
+		// A finger moved a little, then held still, adds no more force.
+		Engine.MouseDown(Camera.main.WorldToScreenPoint(new Vector3(0, 4.8f, 0)));
+		Engine.Frame();
+		Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(1, 4.8f, 0));
+		Engine.Run(3);
+		Engine.MouseUp();
+		Engine.Frame();
+		Assert.Empty(game.fruits.groundFruits);
 		Shake();
 		Assert.Single(game.fruits.groundFruits);
 		for (int i = 0; i < 4; i++) { // shaking the tablet
@@ -221,5 +254,13 @@ public class Game3Tests {
 		Assert.Equal(10, Voices().Length);
 		Engine.Run(24);
 		Assert.Equal(new[] { "72", "73", "72" }, Voices().Skip(10));
+		// The round ends; the next one starts its reminders from the first again.
+		FeedUntil(0);
+		Engine.Run(11);
+		Ready();
+		int said = Voices().Length;
+		Engine.Run(30);
+		Assert.Contains("69", Voices().Skip(said));
+		Assert.DoesNotContain(Voices().Skip(said), v => v == "72" || v == "73");
 	}
 }
