@@ -141,6 +141,7 @@ public class AdsDataLoader : MonoBehaviour {
 	
 	IEnumerator loadIcon(AdData adData) {
 		yield return StartCoroutine(loadTexture(adData.codename, adData.updated_at, adData.iconUrl, "icon", (value) => adData.textureIcon = value ));
+		if (!adData.textureIcon) yield break;
 		
 		adData.isIconLoaded = true;
 		_nextLoadTime = Time.time;
@@ -182,7 +183,7 @@ public class AdsDataLoader : MonoBehaviour {
 		// Si no se ha cargado, va a buscarlo
 		if (!textureLoaded) {
 			// Runs on a failed cache read as well as on a mismatch; on a download error result
-			// gets null, and the isLoaded flag is still set by the caller.
+			// gets null: loadIcon then leaves its flag unset for the next retry, loadImage still sets it.
 			WWW www = new WWW(imageUrl);
 			yield return www;
 			

@@ -210,6 +210,24 @@ public class AdsTests {
 	}
 
 	[Fact]
+	public void NoBadgeUntilTheFeaturedIconIsIn() {
+		Host.Start();
+		AdsDataLoader loader = Menu();
+		PurchaseTests.Until(() => loader.state == AdsDataLoader.EState.jsonLoaded);
+		string icon = loader.adsData[0].iconUrl;
+		loader.adsData[0].iconUrl = icon.Replace("icon", "none");
+		PurchaseTests.Until(() => Host.Saw("[log] 404 Not Found"));
+		Engine.Run(1);
+		Assert.Equal(AdsDataLoader.EState.jsonLoaded, loader.state);
+		Assert.Empty(Engine.exceptions);
+		// The next try, 6 s on, brings it in.
+		loader.adsData[0].iconUrl = icon;
+		PurchaseTests.Until(() => loader.state == AdsDataLoader.EState.featuredIconLoaded);
+		Assert.True(Host.Saw("[android] com.flurry.android.FlurryAgent.logEvent(AdDisplay, {codename=puzzle, text=GET IT NOW!})"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void NoBadgeWhenAdsAreOff() {
 		Host.Start();
 		Menu(EPlatform.none);
