@@ -81,7 +81,7 @@ public class UtilSound : MonoBehaviour {
 		++_numCurrentClip;
 		if (_soundPlaying.clips.Length > _numCurrentClip && _soundPlaying.clips[_numCurrentClip]) {
 			currentAudio.clip = _soundPlaying.clips[_numCurrentClip];
-			_timeNextSound = currentAudio.clip.length + (_soundPlaying.clips.Length == _numCurrentClip + 1 ? 0 : _soundPlaying.soundOffset[_numCurrentClip -1]);
+			_timeNextSound = currentAudio.clip.length + (_soundPlaying.clips.Length == _numCurrentClip + 1 ? 0 : _soundPlaying.soundOffset[_numCurrentClip]);
 			currentAudio.Play();
 		}
 		else {
@@ -156,7 +156,8 @@ public class UtilSound : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 
@@ -186,7 +187,7 @@ public class UtilSound : MonoBehaviour {
 		}
 		AudioClip clip = Voices.loadVoice(voiceCode);
 		UtilSound.instance.playSound(clip, priority);
-		return clip.length;
+		return clip ? clip.length : 0f;
 	}
 	public static float PlaySoundLenght(string soundCode){
 		if(soundCode == null){
@@ -195,6 +196,6 @@ public class UtilSound : MonoBehaviour {
 		}
 		AudioClip clip = Resources.Load<AudioClip>(soundCode);
 		UtilSound.instance.playSound(clip,SoundPriority.eReduceVolume);
-		return clip.length;
+		return clip ? clip.length : 0f;
 	}
 }

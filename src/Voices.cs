@@ -102,7 +102,8 @@ public class Voices : MonoBehaviour
 	}
 
 	void OnDestroy() {
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 	public static AudioClip loadVoice(string voiceName) {

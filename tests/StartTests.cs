@@ -11,5 +11,9 @@ public class StartTests {
 		Assert.InRange(Engine.output.IndexOf("[scene] Intro"), 0, Engine.output.IndexOf("[android] com.flurry.android.FlurryAgent.logEvent(VoicePopup, {language=spanish})"));
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Contains("[movie] logo.mp4", Engine.output);
+		// Back to the intro, as the menu's home button goes: its second Voices leaves the first in charge.
+		Engine.LoadLevel("Intro");
+		Engine.Frame();
+		Assert.NotNull(Voices.instance);
 	}
 }

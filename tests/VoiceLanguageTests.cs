@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,24 @@ public class VoiceLanguageTests {
 		Assert.True(Host.Saw("[android] com.flurry.android.FlurryAgent.logEvent(ClickLanguage, {language=zh})"));
 		UtilSound.PlayVoice("27");
 		Assert.True(Host.Saw("[audio] zh/27"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ChainedVoicesKeepEachGapAndASecondUtilSoundLeavesTheFirst() {
+		Boot();
+		TapPopup(0);
+		UtilSound first = UtilSound.instance;
+		Engine.Build(() => Host.Sound());
+		Engine.Frame();
+		Assert.Same(first, UtilSound.instance);
+		AudioClip[] clips = { Voices.loadVoice("27"), Voices.loadVoice("28"), Voices.loadVoice("29") };
+		UtilSound.instance.playSound(new UtilSound.GameSound(clips, SoundPriority.NORMAL, new float[] { 0.5f, 2 }));
+		// 27 (1 s), 0.5 s, 28 (1 s), 2 s, 29
+		Engine.Run(4.3f);
+		Assert.Equal(new[] { "[audio] en/27", "[audio] en/28" }, Host.Lines("[audio] en/"));
+		Engine.Run(0.4f);
+		Assert.Equal("[audio] en/29", Host.Lines("[audio] en/").Last());
 		Assert.Empty(Engine.exceptions);
 	}
 
