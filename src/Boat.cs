@@ -117,7 +117,7 @@ public class Boat : MonoBehaviour {
 		}
 		else if(location > 0) {
 			Game1Controller.instance.rightInstrument.avoidBoat(location - 0.2f);
-			if (location + 0.2f >= 0.78f && !Game1Controller.instance.incorrectPlayed) {
+			if (location - 0.2f >= 0.78f && !Game1Controller.instance.incorrectPlayed) {
 				Debug.Log ("Incorrect");
 				Game1Controller.instance.flurryPlayEvent(false);
 				Game1Controller.instance.incorrectPlayed = true;

@@ -23,6 +23,6 @@ public class StarEffect : MonoBehaviour
 
 	void destroy ()
 	{
-		sr.enabled = true;
+		sr.enabled = false;
 	}
 }

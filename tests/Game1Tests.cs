@@ -153,6 +153,10 @@ public class Game1Tests {
 		string[] n = PlayFrom(1, game);
 		Assert.Contains(Flurry("Game1Play", "mode=Shake, result=Right, level=5"), Engine.output);
 		Assert.All(game.starEffectController.GetComponentsInChildren<Animator>(), a => Assert.True(a.GetBool("show")));
+		// The host's part: each star's animation ends with its destroy event, which hides it.
+		foreach (StarEffect star in game.starEffectController.GetComponentsInChildren<StarEffect>())
+			star.SendMessage("destroy");
+		Assert.All(game.starEffectController.GetComponentsInChildren<SpriteRenderer>(), s => Assert.False(s.enabled));
 		// Praise and the instrument's name, the last praise alone.
 		Assert.Equal(new[] { "83", first, "82", n[1], "83b", n[2], "82", n[3], "83" }, Said().Where(v => v.StartsWith("8") || n.Contains(v) || v == first));
 		Engine.Run(6.5f);
@@ -187,7 +191,7 @@ public class Game1Tests {
 
 	[Fact]
 	public void TheWrongSideDodgesAndCyclesTheNoVoices() {
-		Game1Controller game = Started(3);
+		Game1Controller game = Started(7);
 		Engine.Run(4.5f);
 		Game1Instrument wrong = game.correctIsRight ? game.leftInstrument : game.rightInstrument;
 		bool boy = game.gender == EGender.boy;
@@ -202,6 +206,11 @@ public class Game1Tests {
 		}
 		Assert.Equal(4, Engine.output.Count(l => l == Flurry("Game1Play", "mode=Shake, result=Wrong, level=1")));
 		Assert.Equal(0, game.currentInstrument);
+		// The wrong side is the right one here: most of the way to it is not there yet.
+		Assert.False(game.correctIsRight);
+		Tilt(1, 0.7f);
+		Engine.Run(2);
+		Assert.Equal(4, Engine.output.Count(l => l == Flurry("Game1Play", "mode=Shake, result=Wrong, level=1")));
 	}
 
 	[Fact]
