@@ -39,6 +39,8 @@ public class SoundEvent : MonoBehaviour {
 
 		if(UtilSound.instance && UtilSound.instance.audio.isPlaying) {
 			audio.volume = 0.4f;
+		} else {
+			audio.volume = 1.0f;
 		}
 	}
 

@@ -204,6 +204,9 @@ public class TreeHouseController : MonoBehaviour {
 				_transformElement.GetComponentInChildren<TreeHouseDetectCollision>().transform.localScale 
 				= new Vector3(collisionScale, collisionScale, collisionScale);
 			}
+			// Saved here too, as a released item turns or scales without being held.
+			TreeHouseElement ele = _transformElement.GetComponent<TreeHouseElement>();
+			this.data.updateData((ElementsGroup)ele.numWindows, ele.numElement, _transformElement.position.x, _transformElement.position.y, _transformElement.localScale.x, _transformElement.eulerAngles.z);
 		}
 	}
 }

@@ -232,11 +232,18 @@ public class SceneryTests {
 		Engine.Frame();
 		Assert.False(cowy.audio.isPlaying);
 		Assert.Equal(1f, cowy.audio.volume);
+		// Under a voice the clip is quieter; once the voice is over, the next is at full volume.
+		UtilSound.instance.playSound(Resources.Load<AudioClip>("Voices/hello"), 5);
+		cowy.SendMessage("playSoundStringInAnimation", "Sounds/jump");
+		Assert.Equal(0.4f, cowy.audio.volume);
+		Engine.Run(1.5f);
+		cowy.SendMessage("playSoundStringInAnimation", "Sounds/jump");
+		Assert.Equal(1f, cowy.audio.volume);
 		cowy.SendMessage("playSoundString", "Sounds/step");
 		Assert.Equal(2, UtilSound.instance.transform.childCount);
 		Object.Destroy(UtilSound.instance.gameObject);
 		Engine.Frame();
 		cowy.SendMessage("playSoundString", "Sounds/step");
-		Assert.Equal(new[] { "[audio] Sounds/jump", "[audio] Sounds/step", "[audio] Sounds/step" }, Host.Lines("[audio]"));
+		Assert.Equal(new[] { "[audio] Sounds/jump", "[audio] Voices/hello", "[audio] Sounds/jump", "[audio] Sounds/jump", "[audio] Sounds/step", "[audio] Sounds/step" }, Host.Lines("[audio]"));
 	}
 }

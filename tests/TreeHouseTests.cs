@@ -200,5 +200,15 @@ public class TreeHouseTests {
 		Assert.Equal(1.625f, trigger.localScale.x, 4);
 		Assert.Equal("-2&5&0.4&225", PlayerPrefs.GetString("INSTRUMENT_0"));
 		Assert.Equal(225f, item.transform.eulerAngles.z);
+		// Let go, the item still turns with two fingers beside it, and the turn is saved.
+		Engine.SetTouches();
+		Engine.Frame();
+		Vector2 away = Camera.main.WorldToScreenPoint(new Vector3(4, 2, 0));
+		foreach (Vector2 second in new[] { new Vector2(200, 0), new Vector2(0, 200) }) {
+			Engine.SetTouches(new Touch { fingerId = 0, position = away, phase = TouchPhase.Moved }, new Touch { fingerId = 1, position = away + second, phase = TouchPhase.Moved });
+			Engine.Frame();
+		}
+		Assert.Equal(90f, item.transform.eulerAngles.z);
+		Assert.Equal("-2&5&0.4&90", PlayerPrefs.GetString("INSTRUMENT_0"));
 	}
 }
