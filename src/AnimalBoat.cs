@@ -8,6 +8,7 @@ public class AnimalBoat : MonoBehaviour {
 	private bool standBy;
 	private float _afkTime;
 	private int numStandbyAnimation;
+	private int maxStandbyAnimation;
 	private bool forceStandByState;
 	
 	void Awake () {
@@ -17,6 +18,7 @@ public class AnimalBoat : MonoBehaviour {
 		standbyAnimal.SetActive(standBy);
 		boatAnimal.SetActive(!standBy);
 		int [] numStandbyAnimations = {7,4,5};
+		maxStandbyAnimation = numStandbyAnimations[(int)Game1Controller.instance.currentAnimal];
 		numStandbyAnimation = Random.Range(0,numStandbyAnimations[(int)Game1Controller.instance.currentAnimal]);
 		if(Game1Controller.instance.currentAnimal == EAnimals.billy){
 			standbyAnimal.GetComponentInChildren<Animator>().transform.GetChild(0).GetComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero,new Vector3(100,100,100));
@@ -36,7 +38,7 @@ public class AnimalBoat : MonoBehaviour {
 					if (_afkTime > 0.5f) {
 						_afkTime = -5;
 						numStandbyAnimation++;
-						numStandbyAnimation %= 7;
+						numStandbyAnimation %= maxStandbyAnimation;
 						_standbyAnimator.SetInteger("standBy",0); // volvemos a la idle
 					}
 				}

@@ -168,6 +168,7 @@ public class SettingsManager : MonoBehaviour
 		
 		_musicFingerId = fingerID;
 		_musicTouchPos = touchPos;
+		_musicCurrentTouchPos = touchPos;
 	}
 	
 	private void checkFingerUp()

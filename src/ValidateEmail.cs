@@ -5,7 +5,7 @@ public class ValidateEmail {
 	public static bool isEmail(string address)
 	{
 		string[] splits = address.Split('@');
-		if(splits.Length != 2)
+		if(splits.Length != 2 || splits[0].Length == 0)
 			return false;
 
 		splits = splits[1].Split('.');
@@ -13,7 +13,7 @@ public class ValidateEmail {
 		if(splits.Length < 2)
 			return false;
 
-		return splits[splits.Length-1].Length != 0;
+		return splits[0].Length != 0 && splits[splits.Length-1].Length != 0;
 	}
 
 }
