@@ -19,7 +19,7 @@ public class AnimalBoat : MonoBehaviour {
 		boatAnimal.SetActive(!standBy);
 		int [] numStandbyAnimations = {7,4,5};
 		maxStandbyAnimation = numStandbyAnimations[(int)Game1Controller.instance.currentAnimal];
-		numStandbyAnimation = Random.Range(0,numStandbyAnimations[(int)Game1Controller.instance.currentAnimal]);
+		numStandbyAnimation = Random.Range(0,maxStandbyAnimation);
 		if(Game1Controller.instance.currentAnimal == EAnimals.billy){
 			standbyAnimal.GetComponentInChildren<Animator>().transform.GetChild(0).GetComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero,new Vector3(100,100,100));
 		}
