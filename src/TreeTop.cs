@@ -11,6 +11,7 @@ public class TreeTop : MonoBehaviour
 
 	private Vector3 _lastAceleration;
 	private Vector3 _lastTouchPos;
+	private Vector3 _lastFramePos;
 	private float _totalForce;
 
 	private void Start()
@@ -58,6 +59,7 @@ public class TreeTop : MonoBehaviour
 		if(Input.GetMouseButtonDown(0))
 		{
 			_lastTouchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			_lastFramePos = _lastTouchPos;
 			// Only touches above world y 2 count.
 			if(_lastTouchPos.y > 2)
 			{
@@ -69,7 +71,12 @@ public class TreeTop : MonoBehaviour
 		{
 			var pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			float inc = (pos - _lastTouchPos).magnitude * 0.1f;
-			_lastTouchPos = pos;
+			// A finger held still since the frame before adds no force.
+			if(pos == _lastFramePos)
+			{
+				inc = 0;
+			}
+			_lastFramePos = pos;
 			// Drag force is capped at 4 per second.
 			if(inc > 4 * Time.deltaTime)
 			{

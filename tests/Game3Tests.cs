@@ -240,6 +240,16 @@ public class Game3Tests {
 			Engine.Frame();
 		}
 		Assert.Equal(2, game.fruits.groundFruits.Count);
+		// A finger moved steadily along the upper tree drops one within a second.
+		Engine.Run(2);
+		Engine.MouseDown(Camera.main.WorldToScreenPoint(new Vector3(-3.5f, 4.8f, 0)));
+		for (int i = 1; i < 60 && game.fruits.groundFruits.Count < 3; i++) {
+			Engine.Frame(1f / 60);
+			Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(-3.5f + 0.1f * i, 4.8f, 0));
+		}
+		Engine.MouseUp();
+		Engine.Frame();
+		Assert.Equal(3, game.fruits.groundFruits.Count);
 		Assert.Empty(Engine.exceptions);
 	}
 
