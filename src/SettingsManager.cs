@@ -159,11 +159,11 @@ public class SettingsManager : MonoBehaviour
 
 	private void musicButtonTouch(int fingerID)
 	{
-		// Starts tracking a finger only if getFingerPosition does not report fingerDown for it,
+		// Starts tracking a finger only if getFingerPosition does not report fingerUp for it,
 		// storing its start point.
-		bool fingerDown = false;
-		Vector2 touchPos = TouchController.getFingerPosition(fingerID, out fingerDown);
-		if(fingerDown)
+		bool fingerUp = false;
+		Vector2 touchPos = TouchController.getFingerPosition(fingerID, out fingerUp);
+		if(fingerUp)
 			return;
 		
 		_musicFingerId = fingerID;
@@ -177,11 +177,11 @@ public class SettingsManager : MonoBehaviour
 		if(_musicFingerId == -1)
 			return;
 		
-		bool fingerDown = false;
-		Vector2 touchPos = TouchController.getFingerPosition(_musicFingerId, out fingerDown);
-		// When fingerDown is reported, the touch is treated as ended and the start-to-last drag is
+		bool fingerUp = false;
+		Vector2 touchPos = TouchController.getFingerPosition(_musicFingerId, out fingerUp);
+		// When fingerUp is reported, the touch is treated as ended and the start-to-last drag is
 		// judged.
-		if(fingerDown)
+		if(fingerUp)
 		{
 			_musicFingerId = -1;
 			
