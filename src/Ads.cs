@@ -92,18 +92,18 @@ public class Ads : MonoBehaviour {
 	/// </summary>
 	void updatePopupIconSprite() {
 		Texture2D iconTexture = GetComponent<AdsDataLoader>().adsData[0].textureIcon;
-		Sprite iconSize = Sprite.Create(iconTexture, new Rect(0,0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
-		icon.GetComponent<SpriteRenderer>().sprite = iconSize;
+		Sprite iconSprite = Sprite.Create(iconTexture, new Rect(0,0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
+		icon.GetComponent<SpriteRenderer>().sprite = iconSprite;
 		
 		// Sizes the sprite to iconSize world units, divides out the parent's scale, then applies
 		// this badge's global scale.
-		Vector3 scale = new Vector3(1/iconSize.bounds.size.x * this.iconSize, 1/iconSize.bounds.size.y * this.iconSize, 1);
-		Vector3 icn  = icon.transform.parent ? icon.transform.parent.lossyScale : Vector3.one;
-		Vector3 scale2 = new Vector3(scale.x / icn.x, scale.y / icn.y, scale.z / icn.z);
-		icon.transform.localScale = scale2 * transform.localScale.x;
+		Vector3 scale = new Vector3(1/iconSprite.bounds.size.x * this.iconSize, 1/iconSprite.bounds.size.y * this.iconSize, 1);
+		Vector3 parentScale = icon.transform.parent ? icon.transform.parent.lossyScale : Vector3.one;
+		Vector3 localScale = new Vector3(scale.x / parentScale.x, scale.y / parentScale.y, scale.z / parentScale.z);
+		icon.transform.localScale = localScale * transform.localScale.x;
 
 		BoxCollider2D boxCollider = icon.GetComponentInChildren<BoxCollider2D>();
-		boxCollider.size = iconSize.bounds.size;
+		boxCollider.size = iconSprite.bounds.size;
 	}
 	
 	/// <summary>

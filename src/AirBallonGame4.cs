@@ -18,7 +18,7 @@ public class AirBallonGame4 : MonoBehaviour
 				// set.
 				Transform vehicleAnimal = Game4Controller.instance.vehicleAnimal.transform;
 				vehicleAnimal.parent = cesta;
-				EAnimals animalVehicle = vehicleAnimal.GetComponent<Game4Animal>().type;
+				EAnimals animalType = vehicleAnimal.GetComponent<Game4Animal>().type;
 
 				Dictionary<EAnimals,Vector2> posAnimals = new Dictionary<EAnimals, Vector2>()
 				{
@@ -27,7 +27,7 @@ public class AirBallonGame4 : MonoBehaviour
 					{EAnimals.billy,new Vector2(0.1f,0.72f)},
 				};
 				// Any animal type missing from this table throws KeyNotFoundException.
-				Vector3 posAnimal = posAnimals[animalVehicle];
+				Vector3 posAnimal = posAnimals[animalType];
 				// Local z is always 0.1, whatever the table gives.
 				posAnimal.z = +0.1f;
 				vehicleAnimal.localPosition = posAnimal;

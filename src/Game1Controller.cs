@@ -220,7 +220,7 @@ public class Game1Controller : MonoBehaviour
 	void newIntrumentForTreeHouse()
 	{
 		bool all;
-		EGame1Instrument instrument = (EGame1Instrument)TreeHouseData.gainNewElement(ElementsGroup.instruments, out all);
+		EGame1Instrument newInstrument = (EGame1Instrument)TreeHouseData.gainNewElement(ElementsGroup.instruments, out all);
 		if (all)
 		{
 			// All elements are already owned, so no reward animation is shown, and the game
@@ -230,7 +230,7 @@ public class Game1Controller : MonoBehaviour
 		else
 		{
 			//PARA MOSTRAR INSTRUMENTO OBTENIDO
-			ObtainNewElement.createNewElement(ElementsGroup.instruments,(int)instrument,marker.getInstrumentPos((int)instrument), backButttonGameObject.transform.position);
+			ObtainNewElement.createNewElement(ElementsGroup.instruments,(int)newInstrument,marker.getInstrumentPos((int)newInstrument), backButttonGameObject.transform.position);
 
 			StartCoroutine(backWithDelay(12));
 		}
@@ -251,16 +251,16 @@ public class Game1Controller : MonoBehaviour
 		// The integer range 0..1 puts the correct instrument on either side with even odds.
 		correctIsRight = UnityEngine.Random.Range (0, 2) == 0;
 
-		int randomInstruments = marker.getRandomOtherElemet(currentInstrument, instrumentOrder);
+		int otherInstrument = marker.getRandomOtherElemet(currentInstrument, instrumentOrder);
 		if (correctIsRight)
 		{
 			rightInstrument.setInstrument ((EGame1Instrument)instrumentOrder [currentInstrument]);
-			leftInstrument.setInstrument ((EGame1Instrument)randomInstruments);
+			leftInstrument.setInstrument ((EGame1Instrument)otherInstrument);
 		}
 		else
 		{
 			leftInstrument.setInstrument ((EGame1Instrument)instrumentOrder [currentInstrument]);
-			rightInstrument.setInstrument ((EGame1Instrument)randomInstruments);
+			rightInstrument.setInstrument ((EGame1Instrument)otherInstrument);
 		}
 
 		// TakeVars copies instrument, so instrument must be set before that call.

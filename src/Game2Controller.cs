@@ -418,7 +418,7 @@ public class Game2Controller : MonoBehaviour
 		
 		Debug.Log("newFruitForTreeHouse1");
 		bool error = false;
-		EToys toy = (EToys) TreeHouseData.gainNewElement(ElementsGroup.toys, out error);
+		EToys newToy = (EToys) TreeHouseData.gainNewElement(ElementsGroup.toys, out error);
 		
 		if (error) {
 			Debug.Log("ERROR");
@@ -433,7 +433,7 @@ public class Game2Controller : MonoBehaviour
 			parametros.Add("time", Util.getTimeRange(Time.time - _startTime));
 			Flurry.logEvent(strEventName, parametros);
 
-			ObtainNewElement.createNewElement(ElementsGroup.toys, (int)toy, marker.getInstrumentPos((int)toy), backButttonGameObject.position);
+			ObtainNewElement.createNewElement(ElementsGroup.toys, (int)newToy, marker.getInstrumentPos((int)newToy), backButttonGameObject.position);
 			yield return new WaitForSeconds(8.0f);
 			backButton();
 		}

@@ -84,8 +84,8 @@ public class Game4Controller : MonoBehaviour
 		
 		// Finishing the intro or skipping it both call finishIntro; isIntroFinished makes the game
 		// start only once.
-		PassGameIntro controller = gameObject.AddComponent<PassGameIntro>();
-		controller.init(new SimpleFunction(finishIntro));
+		PassGameIntro passGameIntro = gameObject.AddComponent<PassGameIntro>();
+		passGameIntro.init(new SimpleFunction(finishIntro));
 	}
 
 	private void bobbyIntroAppear()
@@ -210,9 +210,9 @@ public class Game4Controller : MonoBehaviour
 	{
 		//log time spent
 		string eventName = "Game2Time";
-		Dictionary<string, string> articleParams = new Dictionary<string, string>();
-		articleParams.Add("time", Util.getTimeRange(Time.time - _startTime));
-		Flurry.logEvent(eventName, articleParams);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("time", Util.getTimeRange(Time.time - _startTime));
+		Flurry.logEvent(eventName, parameters);
 
 		AudioClip clip = Resources.Load <AudioClip> ("General/BACK");
 		AudioSource.PlayClipAtPoint (clip, Vector3.zero);
@@ -257,10 +257,10 @@ public class Game4Controller : MonoBehaviour
 			if(currentAnimal >= 5)
 			{
 				string eventName = "Game2Win";
-				Dictionary<string, string> articleParams = new Dictionary<string, string>();
-				articleParams.Add("level", Conf.completeGameAndGetNumGamesPlayed(2).ToString());
-				articleParams.Add("time", Util.getTimeRange(Time.time - _startTime));
-				Flurry.logEvent(eventName, articleParams);
+				Dictionary<string, string> parameters = new Dictionary<string, string>();
+				parameters.Add("level", Conf.completeGameAndGetNumGamesPlayed(2).ToString());
+				parameters.Add("time", Util.getTimeRange(Time.time - _startTime));
+				Flurry.logEvent(eventName, parameters);
 				Conf.setCurrentGame(2, false);
 
 				StartCoroutine(newAnimalForTreeHouse());
@@ -374,8 +374,8 @@ public class Game4Controller : MonoBehaviour
 		// Mode is "Tap" only if a tap moved the baby in the last 4 s.
 		bool shake = Time.time - lastMoveBabyWithTap > 4f;
 		string eventName = "Game2Play";
-		Dictionary<string, string> articleParams =  new Dictionary <string,string>{ {"mode", shake ? "Shake" : "Tap"}, {"result", result}, {"level",currentAnimal.ToString()} };
-		Flurry.logEvent(eventName, articleParams);
+		Dictionary<string, string> parameters =  new Dictionary <string,string>{ {"mode", shake ? "Shake" : "Tap"}, {"result", result}, {"level",currentAnimal.ToString()} };
+		Flurry.logEvent(eventName, parameters);
 	}
 
 	private void createVehicleSound()

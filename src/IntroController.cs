@@ -17,7 +17,7 @@ public class IntroController : MonoBehaviour {
 	public Text textForParents;
 
 	private float _nextAutomaticShake;
-	private int _numCreatedElemet;
+	private int _numShakes;
 
 	void Awake() {
 		_nextAutomaticShake = Time.time + TIME_AUTOMATIC_SHAKE;
@@ -62,9 +62,9 @@ public class IntroController : MonoBehaviour {
 		if(Mathf.Abs(logoOscillate.angle) < Mathf.Abs(logoOscillate.maxAngle)) {
 			logoOscillate.force(sign * 12f);
 		}
-		_numCreatedElemet++;
+		_numShakes++;
 		// Every tenth shake, about every 2 s, an element is spawned.
-		if(_numCreatedElemet % 10 == 0) {
+		if(_numShakes % 10 == 0) {
 			createElement();
 		}
 	}

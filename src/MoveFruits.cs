@@ -22,13 +22,13 @@ public class MoveFruits : MonoBehaviour {
 	}
 	
 	private void dropElement(GameObject fruit){
-		bool eatsCopyrect = tryEat (fruit.GetComponent<Fruit>());
-		if (eatsCopyrect) {
+		bool eatsCorrectly = tryEat (fruit.GetComponent<Fruit>());
+		if (eatsCorrectly) {
 			// Stops the eaten fruit's motion while it disappears toward the mouth.
 			fruit.rigidbody2D.velocity = Vector2.zero;
 			fruit.rigidbody2D.angularVelocity = 0;
 		}
-		if (!eatsCopyrect) {
+		if (!eatsCorrectly) {
 			animal.dropElement();
 		}
 	}

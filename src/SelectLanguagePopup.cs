@@ -64,8 +64,8 @@ public class SelectLanguagePopup : MonoBehaviour {
 			Common.generalColor = Color.black;
 
 		// Inicializa los rectangulo donde se colocara el popUp
-		float minWidth = Screen.width/((Screen.dpi!=0)?Screen.dpi:200);//anchura de la pantalla en pulgadas pulgadas
-		float size = 3 / minWidth;
+		float widthInches = Screen.width/((Screen.dpi!=0)?Screen.dpi:200);//anchura de la pantalla en pulgadas
+		float size = 3 / widthInches;
 		//max
 		if(size > 0.9f) size = 0.9f;
 		//minSize
@@ -128,13 +128,13 @@ public class SelectLanguagePopup : MonoBehaviour {
 			selectedFlagRect[i] = flagRects[i];
 			// Each highlight rect grows 18% of the flag width, split on both sides, so it stays
 			// centred on the flag.
-			float size2 = flagRects[i].width * 0.18f;
+			float grow = flagRects[i].width * 0.18f;
 			selectedFlagRect[i] = flagRects[i];
-			selectedFlagRect[i].x -= size2 / 2;
-			selectedFlagRect[i].width += size2;
+			selectedFlagRect[i].x -= grow / 2;
+			selectedFlagRect[i].width += grow;
 			
-			selectedFlagRect[i].y -= size2 / 2;
-			selectedFlagRect[i].height += size2;
+			selectedFlagRect[i].y -= grow / 2;
+			selectedFlagRect[i].height += grow;
 		}
 
 		//  Estilo del top con corners arredondeadas

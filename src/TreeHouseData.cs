@@ -98,18 +98,18 @@ public class TreeHouseData : MonoBehaviour {
 	}
 
 	private bool elementPosition (string info, out float x, out float y, out float scale, out float angle) {
-		string[] level = info.Split('&');
+		string[] parts = info.Split('&');
 		x = y = angle = 0;
 		scale = 0.65f;
 		// "OK" splits into one part and means won but not placed, so false; empty strings also
 		// give false.
-		if (level.Length < 2) return false;
-		x = float.Parse(level[0]);
-		y = float.Parse(level[1]);
-		// Three parts would throw at level[3]; writers only store two or four.
-		if (level.Length < 3) return true;
-		scale = float.Parse(level[2]);
-		angle = float.Parse(level[3]);
+		if (parts.Length < 2) return false;
+		x = float.Parse(parts[0]);
+		y = float.Parse(parts[1]);
+		// Three parts would throw at parts[3]; writers only store two or four.
+		if (parts.Length < 3) return true;
+		scale = float.Parse(parts[2]);
+		angle = float.Parse(parts[3]);
 		return true;
 	}
 
@@ -120,9 +120,9 @@ public class TreeHouseData : MonoBehaviour {
 	public static int gainNewElement (ElementsGroup group, out bool error) {
 		// Scans from a random start and wraps, so the first empty slot after it is taken, e.g.
 		// start 3 checks 3,4,0,1,2.
-		int numElement = Random.Range(0, 5);
+		int start = Random.Range(0, 5);
 		int element = -1;
-		for (int i = numElement; i < numElement + 5; i++) {
+		for (int i = start; i < start + 5; i++) {
 			int actualElement = i % 5;
 			string elementInfo = PlayerPrefs.GetString(dicPrefsCode[group] + actualElement);
 			if (string.IsNullOrEmpty(elementInfo)) {

@@ -127,11 +127,11 @@ public class UtilSound : MonoBehaviour {
 			return true;
 		}
 		if (_soundPlaying == null) {
-			foreach (var play in this.reduceVolumeSounds) {
-				if (!play.audio.isPlaying)
-					Destroy(play);
+			foreach (var soundObject in this.reduceVolumeSounds) {
+				if (!soundObject.audio.isPlaying)
+					Destroy(soundObject);
 				else
-					play.audio.volume *= 0.4f;
+					soundObject.audio.volume *= 0.4f;
 			}
 			this.reduceVolumeSounds = reduceVolumeSounds.FindAll(x => x.audio.isPlaying);
 		}
