@@ -303,9 +303,7 @@ public class MenuController : MonoBehaviour {
 		go = (GameObject)Instantiate(go);
 		go.transform.parent = gamesFather;
 
-		EAnimals type = EAnimals.bobby;
-
-		go.GetComponentInChildren<MenuPlane>().initWithOneAnimal(type);
+		go.GetComponentInChildren<MenuPlane>().initWithOneAnimal(EAnimals.bobby);
 	}
 
 	void OnDestroy() {

@@ -54,8 +54,6 @@ public class Oscillate : MonoBehaviour
 
 	void setAngle ()
 	{
-		float maxAngle = this.maxAngle;
-		float minAngle = this.minAngle;
         // Maps _position -1..1 linearly onto minAngle..maxAngle. With the defaults, 0 gives 0° and
         // 0.5 gives 5°. Values outside -1..1 go past the limits.
         _euler.z = (maxAngle - minAngle) * (_position + 1) / 2 + minAngle;

@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class UtilTexture {
 	public static void changeRenderAlpha(GameObject o, float alpha){
-		MeshRenderer render = o.GetComponent<MeshRenderer>() as MeshRenderer;
+		MeshRenderer render = o.GetComponent<MeshRenderer>();
 		if(render != null){
 			Color color = render.material.color;
 			color.a = alpha;
 			render.material.color = color;
 		}
 		else{
-			MeshRenderer[] renders = o.GetComponentsInChildren<MeshRenderer>() as MeshRenderer[];
+			MeshRenderer[] renders = o.GetComponentsInChildren<MeshRenderer>();
 			foreach(MeshRenderer r in renders){
 				changeRenderAlpha(r.gameObject, alpha);
 			}
@@ -18,13 +18,13 @@ public class UtilTexture {
 	
 
 	public static void changeSpriteRenderAlpha(GameObject o, float alpha){
-		SpriteRenderer render = o.GetComponent<SpriteRenderer>() as SpriteRenderer;
+		SpriteRenderer render = o.GetComponent<SpriteRenderer>();
 		if(render != null){
 			Color color = render.material.color;
 			color.a = alpha;
 			render.material.color = color;
 		}
-		SpriteRenderer[] renders = o.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
+		SpriteRenderer[] renders = o.GetComponentsInChildren<SpriteRenderer>();
 		foreach(SpriteRenderer r in renders){
 			if(r.gameObject == o)
 				continue;

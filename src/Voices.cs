@@ -110,8 +110,7 @@ public class Voices : MonoBehaviour
 		// Clips load from Resources/<lang>/<name>, e.g. "es/hello"; a null lang gives the path
 		// "/hello".
 		string route = lang + "/" + voiceName;
-		AudioClip shareClip = Resources.Load<AudioClip>(route);
-		return shareClip;
+		return Resources.Load<AudioClip>(route);
 	}
 
 
