@@ -74,7 +74,7 @@ public class AdsScreen : MonoBehaviour {
 	void updateSize() {
 		float scale = 1;
 		// Below 4:3 the panel shrinks in proportion; e.g. 0.75 aspect gives scale 0.5625.
-		if ((float) Screen.width / (float) Screen.height < 1.3333334f) {
+		if ((float) Screen.width / (float) Screen.height < 4f / 3f) {
 			scale = (float) Screen.width / (float) Screen.height * 0.75f;
 		}
 		scrollPanel.localScale = new Vector3(scale, scale, scale);

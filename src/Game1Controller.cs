@@ -224,8 +224,8 @@ public class Game1Controller : MonoBehaviour
 		if (all)
 		{
 			// All elements are already owned, so no reward animation is shown, and the game
-			// returns 12 - 5 = 7 s later.
-			StartCoroutine(backWithDelay(12 - 5));
+			// returns TIME_EXIT (7 s) later.
+			StartCoroutine(backWithDelay(TIME_EXIT));
 		}
 		else
 		{

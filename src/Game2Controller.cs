@@ -383,7 +383,7 @@ public class Game2Controller : MonoBehaviour
 		for(int i=0; i < walls.Length; i++)
 			walls[i].collider2D.isTrigger = false;
 
-		Physics2D.gravity = new Vector2(0,-9.8f);
+		Physics2D.gravity = GRAVITY;
 
 		yield return new WaitForSeconds(1.0f);
 		markerBackground.sortingOrder = 11;

@@ -52,7 +52,7 @@ public class Game3Animal : MonoBehaviour {
 	public void eat(float time){
 		// Cancels a pending eat or error sequence so it cannot reset the state mid-eat.
 		StopAllCoroutines ();
-		Game3Controller.instance.bubble.show (false, 1e13f);
+		Game3Controller.instance.bubble.show (false);
 		Game3Controller.instance.eatsCorrectFood ();
 		StartCoroutine (eat2 (time));
 	}

@@ -156,7 +156,7 @@ public class Game3Controller : MonoBehaviour {
 		borders.SetActive (true);
 		normalGravity = true;
 
-		bubble.show (true, 1e+13f);
+		bubble.show (true);
 		Game3AFKVoices.startCounting();
 	}
 
@@ -177,7 +177,7 @@ public class Game3Controller : MonoBehaviour {
 		numFruits--;
 		if(numFruits > 0){
 			Game3Voices.instance.numberVoice();
-			bubble.show(true, 1e+13f);
+			bubble.show(true);
 			return;
 		}
 		else if(numFruits == 0){
@@ -202,7 +202,7 @@ public class Game3Controller : MonoBehaviour {
 		Game3Voices.instance.finishVoice();
 		yield return new WaitForSeconds (3);
 		// Five rounds, then the reward.
-		if (currentRound < 5) {
+		if (currentRound < TOTAL_FRUITS) {
 			yield return StartCoroutine (initGame());
 			Game3Voices.animalVoiceWrapper();
 			instance.elementMover.enabled = true;

@@ -316,11 +316,10 @@ public class Game4Controller : MonoBehaviour
 	{
 		yield return new WaitForSeconds(WAIT_HIDE_ANIMALS);
 		Vector3 targetPos = rightAnimal.transform.position;
-		// 12.27 and -11.73 equal ±12 + CENTER_OFFSET.
-		targetPos.x = 12.27f;
+		targetPos.x = ANIMALS_APPEAR_DISTANCE + CENTER_OFFSET;
 		rightAnimal.GetComponent<LinearMovement>().startMovement(rightAnimal.transform.position, targetPos, 3, true);
 		targetPos = leftAnimal.transform.position;
-		targetPos.x = -11.73f;
+		targetPos.x = -ANIMALS_APPEAR_DISTANCE + CENTER_OFFSET;
 		leftAnimal.GetComponent<LinearMovement>().startMovement(leftAnimal.transform.position, targetPos, 3, true);
 		targetPos = baby.transform.position;
 		targetPos.x = ANIMALS_APPEAR_DISTANCE * (baby.transform.position.x > 0 ? 1 : -1) + CENTER_OFFSET;

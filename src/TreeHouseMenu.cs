@@ -17,10 +17,10 @@ public class TreeHouseMenu : MonoBehaviour {
 		// Keys must match the ElementsGroup values used as _windowSelected: instruments 0, toys 1,
 		// fruits 2, animals 3.
 		this._dicLoadFuncs = new Dictionary<int, SimpleFunction>{
-			{0, this.treeHouseElements.loadInstruments},
-			{1, this.treeHouseElements.loadToys},
-			{2, this.treeHouseElements.loadFruits},
-			{3, this.treeHouseElements.loadAnimals}
+			{(int)ElementsGroup.instruments, this.treeHouseElements.loadInstruments},
+			{(int)ElementsGroup.toys, this.treeHouseElements.loadToys},
+			{(int)ElementsGroup.fruits, this.treeHouseElements.loadFruits},
+			{(int)ElementsGroup.animals, this.treeHouseElements.loadAnimals}
 		};
 	}
 
